@@ -61,7 +61,7 @@ namespace Plugin
         /// </summary>
         private static void InitializeLogger()
         {
-            var logger = new LoggerConfiguration()
+            Log.Logger = new LoggerConfiguration()
                 .Enrich.WithProperty("ProjectName", Consts.ProjectName)
                 .Enrich.WithProperty("SourceName", Consts.SourceName)
                 .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
@@ -84,7 +84,6 @@ namespace Plugin
                 })
                 .WriteTo.IikoSink()
                 .CreateLogger();
-            Log.Logger = logger;
         }
 
         private static void AddIikoTags(SentrySerilogOptions item)
