@@ -18,8 +18,7 @@ namespace Plugin.Extensions
             this LoggerSinkConfiguration loggerConfiguration,
             IFormatProvider formatProvider = null)
         {
-            var sink = new IikoSink(formatProvider);
-            return loggerConfiguration.Sink(sink);
+            return loggerConfiguration.Sink(new IikoSink(formatProvider));
         }
     }
 }
